@@ -25,7 +25,7 @@ namespace Custom
 		private void InitializeComponent()
 		{
 			Controls.Add(box);
-			box.Anchor=(AnchorStyles.Top);
+			box.Anchor=(AnchorStyles.Top|AnchorStyles.Left);
 			box.BorderStyle=BorderStyle.Fixed3D;
 			box.BackColor=SystemColors.Control;
 			box.Location=new Point(92,2);
