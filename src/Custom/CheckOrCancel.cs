@@ -63,6 +63,12 @@ namespace Custom
       g.DrawRectangle(p, X / 2 + 44, Y - 96, 92, 92);
     }
     //--------------------------------------------
+    protected override bool IsInputKey(Keys keyData)
+    {
+      // Arrow keys are taken as input, not as focus moves, so they reach OnKeyDown and the form.
+      return (keyData >= Keys.Left && keyData <= Keys.Down) || base.IsInputKey(keyData);
+    }
+    //--------------------------------------------
     protected override void OnKeyDown(KeyEventArgs e)
     {
       int X = ClientSize.Width - 1;

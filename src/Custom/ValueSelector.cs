@@ -87,6 +87,12 @@ namespace Custom
       BackColor = SystemColors.Control;
     }
     //--------------------------------------------
+    protected override bool IsInputKey(Keys keyData)
+    {
+      // Arrow keys are taken as input, not as focus moves, so they reach OnKeyDown and the form.
+      return (keyData >= Keys.Left && keyData <= Keys.Down) || base.IsInputKey(keyData);
+    }
+    //--------------------------------------------
     protected override void OnKeyDown(KeyEventArgs e)
     {
       switch (e.KeyCode)
