@@ -89,9 +89,9 @@ namespace Custom
     //-------------------------------------------------
     public static string shortenRegKeyName(RegistryKey Key)
     { //shortens key names like HKEY_LOCAL_MACHINE or HKEY_CLASSES_ROOT
-      // Takes the sixth character and the one after the last underscore: HKEY_LOCAL_MACHINE gives
-      // "HKLM", HKEY_CLASSES_ROOT "HKCR".
-      string modName = "HK" + Key.Name[5] + Key.Name[Key.Name.LastIndexOf('_') + 1];
+      // Takes the sixth character and the one after the hive name's last underscore:
+      // HKEY_LOCAL_MACHINE gives "HKLM", HKEY_CLASSES_ROOT "HKCR".
+      string modName = "HK" + Key.Name[5] + Key.Name[Key.Name.Split('\\')[0].LastIndexOf('_') + 1];
       //------
       if (Key.Name[5] == 'U') modName = modName.Substring(0, 3);
       //------
