@@ -15,16 +15,9 @@ namespace Custom
     //-------------------------------------------------
     public static string[] tokens(string items, char separator)
     {
-      // Builds a separator array of one entry per occurrence and splits on it; the result always
-      // has count+1 items, empty ones kept, so "a||b" gives three.
-      int L = items.Length;
-      int count = 0, i;
-      for (i = 0; i < L; i++) if (items[i] == separator) count++;
-      //-------------
-      char[] c = new char[count];
-      for (i = 0; i < count; i++) c[i] = separator;
-      //-------------
-      return items.Split(c);      
+      // The result always has one item more than the separators, empty ones kept, so "a||b" gives
+      // three and "a b" one.
+      return items.Split(separator);
     }
     //-------------------------------------------------
     public static string[] concatStringArrays(string[] array1, string[] array2)

@@ -13,6 +13,7 @@ namespace RegEditOne.Tests
         {
             Assert.Equal(new[] { "a", "", "b" }, Mtd.tokens("a||b", '|'));
             Assert.Equal(new[] { "" }, Mtd.tokens("", '|'));
+            Assert.Equal(new[] { "a b" }, Mtd.tokens("a b", '|'));
         }
 
         [Fact]
