@@ -456,13 +456,13 @@ namespace Custom
         private void loadValueToLabel(RegistryKey Key, string ValueName, CustomLabel InfoLabel)
         {
             RegistryValueKind kind = Key.GetValueKind(ValueName);
-            // ToString is applied to the stored value, so binary and multi-string content shows as
-            // its type name rather than its data.
+            // Binary and multi-string content is joined by ',' and '|', as RegValueEditor.Open
+            // shows it.
             string content = Key.GetValue(ValueName).ToString();
             switch(kind)
             {
                 case RegistryValueKind.Binary:
-                    content = "[Bin] " + content;
+                    content = "[Bin] " + string.Join(",", (byte[])Key.GetValue(ValueName));
                     break;
                 case RegistryValueKind.DWord:
                     content = "[DWord] " + content;
@@ -477,7 +477,7 @@ namespace Custom
                     content = "[ExpandString] " + content;
                     break;
                 case RegistryValueKind.MultiString:
-                    content = "[MultiString] " + content;
+                    content = "[MultiString] " + string.Join("|", (string[])Key.GetValue(ValueName));
                     break;
                 case RegistryValueKind.Unknown:
                     content = "[Unknown] " + content;

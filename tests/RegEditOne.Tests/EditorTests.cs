@@ -42,6 +42,13 @@ namespace RegEditOne.Tests
             Assert.Equal(@" HKCU\Software\" + t.Name + @"\a" + "\n 1 items:  1 subkeys, 0 values.", Label(re), ignoreCase: true);
             List(re).SelectedItem = "[Val] z";
             Assert.Equal(" Key:        HKCU\\Software\\" + t.Name + "\n Value:     z\n Content: [DWord] 7", Label(re), ignoreCase: true);
+            t.Key.SetValue("m", new[] { "one", "two" });
+            t.Key.SetValue("n", new byte[] { 1, 2, 3 });
+            Jump(re, t.Path);
+            List(re).SelectedItem = "[Val] m";
+            Assert.EndsWith("Content: [MultiString] one|two", Label(re));
+            List(re).SelectedItem = "[Val] n";
+            Assert.EndsWith("Content: [Bin] 1,2,3", Label(re));
         }
 
         [Fact]
