@@ -75,7 +75,7 @@ namespace Custom
       for (int i = 0; i < url.Length; i++)
         if (url[i] == ' ') url = url.Remove(i--, 1);
       //------
-      if (!url.Contains("http://")) url = url.Insert(0, "http://");
+      if (!url.Contains("http://") && !url.Contains("https://")) url = url.Insert(0, "http://");
       //------
       web.Url = new Uri(url);
     }
@@ -100,10 +100,10 @@ namespace Custom
       //------
       if (source == "") return;
       //------
-      string ftype = source.Substring(source.LastIndexOf('.') + 1, 3);
+      string ftype = source.Substring(source.LastIndexOf('.') + 1);
       ImageFormat imgformat = ImageFormat.Bmp;
       //------
-      if (ftype == "jpg") imgformat = ImageFormat.Jpeg;
+      if (ftype == "jpg" || ftype == "jpeg") imgformat = ImageFormat.Jpeg;
       else if (ftype == "gif") imgformat = ImageFormat.Gif;
       else if (ftype == "png") imgformat = ImageFormat.Png;
       //------
@@ -219,7 +219,8 @@ namespace Custom
       if (target != "") OD.FileName = target;
       if (filter != "") OD.Filter = filter;
       //-------
-      OD.ShowDialog();
+      // Cancel returns "", so a preset name is not taken as chosen.
+      if (OD.ShowDialog() != DialogResult.OK) return "";
       return OD.FileName;
     }
     //-------------------------------------------------

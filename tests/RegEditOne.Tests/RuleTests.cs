@@ -1,3 +1,6 @@
+using System;
+using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 using Custom;
 using Microsoft.Win32;
@@ -14,6 +17,14 @@ namespace RegEditOne.Tests
             Assert.Equal(new[] { "a", "", "b" }, Mtd.tokens("a||b", '|'));
             Assert.Equal(new[] { "" }, Mtd.tokens("", '|'));
             Assert.Equal(new[] { "a b" }, Mtd.tokens("a b", '|'));
+        }
+
+        [Fact]
+        public void CancellingTheSaveDialogSavesNoImage()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".bmp");
+            MessageOf(() => Mtd.SaveBitmap(new Bitmap(1, 1), file));
+            Assert.False(File.Exists(file));
         }
 
         [Fact]

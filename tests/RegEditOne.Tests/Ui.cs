@@ -46,7 +46,7 @@ namespace RegEditOne.Tests
             Key(re.cmdbar.box, Keys.Enter);
         }
 
-        /// <summary>Runs the action, closing the message box it shows; gives the box's text, or null.</summary>
+        /// <summary>Runs the action, cancelling the dialog it shows; gives a message box's text, or null.</summary>
         public static string MessageOf(Action action)
         {
             string text = null;
@@ -54,10 +54,11 @@ namespace RegEditOne.Tests
             timer.Tick += (s, e) =>
             {
                 foreach (Form f in Application.OpenForms)
-                    if (f.GetType().Name == "MessageBoxForm")
+                    if (f.Modal)
                     {
                         timer.Stop();
-                        text = (string)Field(f, "msgbox_text");
+                        if (f.GetType().Name == "MessageBoxForm")
+                            text = (string)Field(f, "msgbox_text");
                         f.Close();
                         return;
                     }
