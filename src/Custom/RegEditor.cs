@@ -88,7 +88,8 @@ namespace Custom
         {
             int width = this.ClientSize.Width;
             int height = this.ClientSize.Height;
-            e.Graphics.DrawRectangle(new Pen(Color.Black,2), 1, 0, width-3, height-1);
+            using(Pen pen = new Pen(Color.Black,2))
+                e.Graphics.DrawRectangle(pen, 1, 0, width-3, height-1);
         }
 
 
@@ -169,7 +170,8 @@ namespace Custom
             }
             if(selType == "[Key]")
             {
-                 loadKeyToLabel(getKeyFromSelected(key, entrylist), infolabel);
+                 using(RegistryKey sub = getKeyFromSelected(key, entrylist))
+                     loadKeyToLabel(sub, infolabel);
             }
             if(selType == "[Val]")
             {
@@ -237,7 +239,9 @@ namespace Custom
             string selType = ((string)EntryList.SelectedItem).Substring(0, 5);
             if(selType == "[Key]")
             {
+                RegistryKey parent = Key;
                 Key = getKeyFromSelected(Key, EntryList);
+                parent.Close();
                 loadKeyToList(Key, EntryList);
                 loadKeyToLabel(Key, InfoLabel);
             }
@@ -316,9 +320,10 @@ namespace Custom
                 path = path.Substring(start);
             }
 
-            if(current.OpenSubKey(path) != null)
+            RegistryKey sub = current.OpenSubKey(path, true);
+            if(sub != null)
             {
-                current = current.OpenSubKey(path, true);
+                current = sub;
                 loadKeyToList(current, EntryList);
                 loadKeyToLabel(current, InfoLabel);
                 return current;
@@ -366,8 +371,9 @@ namespace Custom
                 path = path.Substring(start);
             }
 
-            if(current.OpenSubKey(path) != null)
-                return "Key";
+            using(RegistryKey sub = current.OpenSubKey(path))
+                if(sub != null)
+                    return "Key";
 
             int split = path.LastIndexOf('\\');
             if(split > 0)
@@ -458,7 +464,7 @@ namespace Custom
             RegistryValueKind kind = Key.GetValueKind(ValueName);
             // Binary and multi-string content is joined by ',' and '|', as RegValueEditor.Open
             // shows it.
-            string content = Key.GetValue(ValueName).ToString();
+            string content = Key.GetValue(ValueName)?.ToString();
             switch(kind)
             {
                 case RegistryValueKind.Binary:

@@ -64,6 +64,7 @@ namespace Custom
 			borderpen.Width =18;borderpen.Color=Color.Red;
 			g.DrawLine(borderpen,Owidth/2+60,220,Owidth/2+120,280);
 			g.DrawLine(borderpen,Owidth/2+120,220,Owidth/2+60,280);
+			borderpen.Dispose();
 		}
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
@@ -84,6 +85,7 @@ namespace Custom
 				g.DrawLine(holdpen,Owidth/2+60,220,Owidth/2+120,280);
 				g.DrawLine(holdpen,Owidth/2+120,220,Owidth/2+60,280);
 			}
+			holdpen.Dispose();g.Dispose();
 		}
 		/// <summary>
 		/// The action fires on release only; a press that moves off a mark does nothing apart from
@@ -218,7 +220,7 @@ namespace Custom
 			#region Extract Value
 			key=Key;
 			valuename=ValueName;
-			content=Key.GetValue(ValueName).ToString();
+			content=Key.GetValue(ValueName)?.ToString();
 			if(content==null)
 				return;
 			kind=Key.GetValueKind(ValueName);

@@ -64,6 +64,15 @@ namespace RegEditOne.Tests
         }
 
         [Fact]
+        public void AValueRemovedAfterTheListWasLoadedOpensNoEditor()
+        {
+            t.Key.DeleteValue("d");
+            List(re).SelectedItem = "[Val] d";
+            Key(List(re), Keys.Enter);
+            Assert.False(re.ValEditor.Visible);
+        }
+
+        [Fact]
         public void TextNotOfTheValuesKindIsRefusedAndLeavesItAsItWas()
         {
             Assert.Equal("Invalid Format", MessageOf(() => Edit("d", "seven", true)));
