@@ -60,7 +60,7 @@ namespace Custom
       int W, H;
       //---------------------
       if (Text.Contains('\t')) TabTextDisplay(g);
-      else g.DrawString(Text, Font, new SolidBrush(ForeColor), CaretX, CaretY);
+      else using (SolidBrush sb = new SolidBrush(ForeColor)) g.DrawString(Text, Font, sb, CaretX, CaretY);
       //-------------
       if (NoBorder) return;
       //-------------
@@ -70,12 +70,14 @@ namespace Custom
       //-------------
       if (Thickness % 2 == 0) { W++; H++; } //adjust
       //-------------
-      if (DrawLeft) g.DrawLine(new Pen(BorderColor, Thickness), 0, 0, 0, H);
+      Pen p = new Pen(BorderColor, Thickness);
+      if (DrawLeft) g.DrawLine(p, 0, 0, 0, H);
       // With Thickness 2 and a 100x40 client, W and H go from 99,39 to 100,40, since an even pen
       // straddles the line and half of it falls outside.
-      if (DrawTop) g.DrawLine(new Pen(BorderColor, Thickness), 0, 0, W, 0);
-      if (DrawRight) g.DrawLine(new Pen(BorderColor, Thickness), W, 0, W, H);
-      if (DrawBottom) g.DrawLine(new Pen(BorderColor, Thickness), 0, H, W, H);
+      if (DrawTop) g.DrawLine(p, 0, 0, W, 0);
+      if (DrawRight) g.DrawLine(p, W, 0, W, H);
+      if (DrawBottom) g.DrawLine(p, 0, H, W, H);
+      p.Dispose();
     }
     //--------------------------------------------
     private void TabTextDisplay(Graphics g)
@@ -98,7 +100,7 @@ namespace Custom
           // Columns sit at fixed offsets, not after the previous text: with CaretX 2 and TabValue
           // 50 the third item starts at x=102, and longer text overlaps the next column.
           Xpos = CaretX + TabValue * j; //adding a tab                                          
-          g.DrawString(line_breaks + items[j], Font, new SolidBrush(ForeColor), Xpos, CaretY);
+          using (SolidBrush sb = new SolidBrush(ForeColor)) g.DrawString(line_breaks + items[j], Font, sb, Xpos, CaretY);
         }           
         //---
         line_breaks += '\n'; //for next line

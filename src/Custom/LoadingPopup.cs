@@ -23,7 +23,7 @@ namespace Custom
     private void InitializeComponent()
     {      
       int centerX=Screen.PrimaryScreen.Bounds.Width/2-100;
-      int centerY=Screen.PrimaryScreen.Bounds.Height/2-60;
+      int centerY=Screen.PrimaryScreen.Bounds.Height/2-30;
       //-------------
       Enabled=false;
       Visible=false;        
@@ -38,7 +38,7 @@ namespace Custom
     protected override void OnResize(EventArgs e)
     {
       int centerX=Screen.PrimaryScreen.Bounds.Width/2-100;
-      int centerY=Screen.PrimaryScreen.Bounds.Height/2-60;
+      int centerY=Screen.PrimaryScreen.Bounds.Height/2-30;
       // Position follows the screen centre, not the parent, so it stays centred after a rotation
       // resize.
       Location=new Point(centerX,centerY); 
@@ -58,21 +58,23 @@ namespace Custom
     private void progress()
     {
       // Runs on a worker thread and draws straight onto the control; it ends when Stop sets
-      // xposition or percentage to their end values.
+      // percentage to 100, which this thread never writes.
       Graphics g=CreateGraphics();
+      SolidBrush sb=new SolidBrush(Color.Navy);
       //-----------------------
-      if(percentage==0) while(xposition<xcomplete)
+      if(percentage==0) while(xposition<xcomplete&&percentage<100)
       {
-        g.FillRectangle(new SolidBrush(Color.Navy),xposition,30,unit,20);
+        g.FillRectangle(sb,xposition,30,unit,20);
         Thread.Sleep(100);
         xposition+=unit;
       }
       else while(percentage<100)
       {
         // 160 pixels for 100 percent, so 50% fills 80 pixels.
-        g.FillRectangle(new SolidBrush(Color.Navy),20,30,(int)(percentage*1.60),20);                
+        g.FillRectangle(sb,20,30,(int)(percentage*1.60),20);                
         Thread.Sleep(100);      
       }      
+      sb.Dispose(); g.Dispose();
     }
     //----------------------------------------
     public void Start()
@@ -82,7 +84,8 @@ namespace Custom
       xposition=20;
       percentage=0;
       //---------
-      CreateGraphics().FillRectangle(new SolidBrush(SystemColors.Control),20,30,160,20);
+      using(Graphics g=CreateGraphics()) using(SolidBrush sb=new SolidBrush(SystemColors.Control))
+        g.FillRectangle(sb,20,30,160,20);
       Enabled=true;
       Visible=true;
       BringToFront();
@@ -96,7 +99,8 @@ namespace Custom
       if(Thread.CurrentThread!=null) 
         { xposition=xcomplete; percentage=100; }
       // The bar is shown full just before hiding.
-      CreateGraphics().FillRectangle(new SolidBrush(Color.Navy),20,30,160,20);
+      using(Graphics g=CreateGraphics()) using(SolidBrush sb=new SolidBrush(Color.Navy))
+        g.FillRectangle(sb,20,30,160,20);
       Enabled=false;
       Visible=false;
     }

@@ -108,9 +108,10 @@ namespace Custom
 				if(x>14&&x<38)x=6;
 				else if(x>52&&x<76)x=44;
 				else if(x>bx+64&&x<bx+96)x=bx+62;
-				else return;
+				else {g.Dispose();return;}
 				g.DrawRectangle(new Pen(Color.White,6),x,3,40,Oheight-6);
 			}
+			g.Dispose();
 		}
 		protected override void OnMouseUp(MouseEventArgs e)
 		{
@@ -128,7 +129,7 @@ namespace Custom
 			{
 				if(x>14&&x<38)Index=0;
 				else if(x>52&&x<76)Index=1;
-				else if(x>bx+65&&x<bx+96)Index=2;
+				else if(x>bx+64&&x<bx+96)Index=2;
 				else return;
 				ButtonIndex(this,e);
 			}
