@@ -39,6 +39,7 @@ namespace Custom
       p.Color = Color.Red;
       g.DrawLine(p, X / 2 + 60, Y - 80, X / 2 + 120, Y - 20);
       g.DrawLine(p, X / 2 + 120, Y - 80, X / 2 + 60, Y - 20);
+      p.Dispose();
     }
     //--------------------------------------------
     protected override void OnGotFocus(EventArgs e)
@@ -50,6 +51,7 @@ namespace Custom
       // Focus starts on the cancel side (KeyFocus 0), so Enter without an arrow press cancels.
       g.DrawRectangle(p, X / 2 + 44, Y - 96, 92, 92);
       KeyFocus = 0;
+      p.Dispose(); g.Dispose();
     }
     //--------------------------------------------
     protected override void OnLostFocus(EventArgs e)
@@ -61,6 +63,7 @@ namespace Custom
       // Both highlight frames are painted over in the control colour, whichever was shown.
       g.DrawRectangle(p, X / 2 - 136, Y - 96, 92, 92);
       g.DrawRectangle(p, X / 2 + 44, Y - 96, 92, 92);
+      p.Dispose(); g.Dispose();
     }
     //--------------------------------------------
     protected override bool IsInputKey(Keys keyData)
@@ -101,6 +104,7 @@ namespace Custom
         case Keys.Up:
           break;
       }     
+      p.Dispose(); g.Dispose();
     }
     //--------------------------------------------
     protected override void OnMouseDown(MouseEventArgs e)
@@ -124,6 +128,7 @@ namespace Custom
         g.DrawLine(p, X / 2 + 60, Y - 80, X / 2 + 120, Y - 20);
         g.DrawLine(p, X / 2 + 120, Y - 80, X / 2 + 60, Y - 20);        
       }
+      p.Dispose(); g.Dispose();
     }
     //--------------------------------------------
     protected override void OnMouseUp(MouseEventArgs e)
@@ -138,6 +143,7 @@ namespace Custom
       p.Width = 18;
       g.DrawLine(p, X / 2 + 60, Y - 80, X / 2 + 120, Y - 20);
       g.DrawLine(p, X / 2 + 120, Y - 80, X / 2 + 60, Y - 20);
+      p.Dispose(); g.Dispose();
       //--------
       if (e.X > X / 2 - 120 && e.X < X / 2 - 60 && e.Y > Y - 80 && e.Y < Y - 20)
         CheckChosen(this, EventArgs.Empty);

@@ -67,6 +67,19 @@ namespace Custom
 			Cmd.CancelChosen+=new EventHandler(this.Cmd_CancelChosen);
 		}
 
+		/// <summary>
+		/// The eight keys are closed with the control.
+		/// </summary>
+		protected override void Dispose(bool disposing)
+		{
+			if(disposing)
+				foreach(RegistryKey k in new RegistryKey[]{KEY_EnableFileSystemCache,KEY_FileSystemCache,
+					KEY_FileSystemFilterCache,KEY_FontCache,KEY_MenuAnimation,KEY_WindowAnimation,
+					KEY_HScrollbarTickness,KEY_VScrollbarTickness})
+					if(k!=null)k.Close();
+			base.Dispose(disposing);
+		}
+
 		private void Cmd_CheckChosen(object sender, EventArgs e)
 		{ Proceed(); }
 		private void Cmd_CancelChosen(object sender, EventArgs e)

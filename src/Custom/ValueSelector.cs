@@ -41,7 +41,7 @@ namespace Custom
       Pen p = new Pen(Color.Black, 2);
       SolidBrush sb = new SolidBrush(Color.Red);
       //------
-      g.DrawString(desc, new Font("Tahoma", 8, FontStyle.Bold), sb, W/2-232, 8);      
+      using (Font f = new Font("Tahoma", 8, FontStyle.Bold)) g.DrawString(desc, f, sb, W/2-232, 8);      
       //------
       sb.Color = Color.Black;
       // The shortened path is stored back into the field, so it is computed once on the first
@@ -57,7 +57,7 @@ namespace Custom
         }
         path = header + "\\...\\" + path;
       }
-      g.DrawString(path, new Font("Tahoma", 7, FontStyle.Bold), sb, W/2-232, 34);
+      using (Font f = new Font("Tahoma", 7, FontStyle.Bold)) g.DrawString(path, f, sb, W/2-232, 34);
       //------
       g.DrawRectangle(p, W / 2+100, 16, 130, 30);
       
@@ -73,7 +73,8 @@ namespace Custom
       g.DrawLine(p, W / 2+215, 25, W / 2+215, 35);
       //------
       sb.Color = Color.Black;
-      g.DrawString(Value, new Font("Tahoma", 8, FontStyle.Regular), sb, W / 2+140, 20);
+      using (Font f = new Font("Tahoma", 8, FontStyle.Regular)) g.DrawString(Value, f, sb, W / 2+140, 20);
+      p.Dispose(); sb.Dispose();
       //------
     }
     //--------------------------------------------
