@@ -47,8 +47,6 @@ namespace Custom
     protected override void OnPaint(PaintEventArgs e)
     {
       Graphics g=e.Graphics;
-      int w=ClientSize.Width;
-      int h=ClientSize.Height;
       //----
       g.DrawRectangle(new Pen(Color.Black,2),19,29,161,21);
       g.DrawString(message,Font,new SolidBrush(Color.Black),45,1);

@@ -69,7 +69,6 @@ namespace Custom
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
 			int Owidth=ClientSize.Width-1;
-			int Oheight=ClientSize.Height-1;
 			Pen holdpen=new Pen(Color.Black,20);
 			Graphics g=CreateGraphics();
 			// On a 241-pixel-wide control, Owidth/2 is 120, so the confirm area is x 0..60 and the
@@ -94,7 +93,6 @@ namespace Custom
 		protected override void OnMouseUp(MouseEventArgs e)
 		{
 			int Owidth=ClientSize.Width-1;
-			int Oheight=ClientSize.Height-1;
 			if(e.X>Owidth/2-120&&e.X<Owidth/2-60&&e.Y>220&&e.Y<280)
 				Proceed();
 			if(e.X>Owidth/2+60&&e.X<Owidth/2+120&&e.Y>220&&e.Y<280)

@@ -96,7 +96,6 @@ namespace Custom
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
 			Graphics g=CreateGraphics();
-			int Owidth=ClientSize.Width;
 			int Oheight=ClientSize.Height;
 			int bx=92+box.ClientSize.Width;
 			int x=e.X;
@@ -118,7 +117,7 @@ namespace Custom
 			// Repaint first to erase the press highlight drawn by OnMouseDown.
 			Refresh();
 			int x=e.X;
-			int bx=92+box.ClientSize.Width;;
+			int bx=92+box.ClientSize.Width;
 			// Pressing the go button sends the box text, the same as pressing Enter in the box.
 			if(x>bx+10&&x<bx+32)
 			{

@@ -35,7 +35,6 @@ namespace Custom
     protected override void OnPaint(PaintEventArgs e)
     {
       int W = ClientSize.Width - 1;
-      int H = ClientSize.Height - 1;
       //--------
       Graphics g = e.Graphics;
       Pen p = new Pen(Color.Black, 2);
@@ -106,7 +105,6 @@ namespace Custom
     protected override void OnMouseDown(MouseEventArgs e)
     {
       int W = ClientSize.Width - 1;
-      int H = ClientSize.Height - 1;
       //--------
       if (e.X > W / 2 + 100 && e.X < W / 2 + 130 && e.Y > 22 && e.Y < 50) ValueDown();
       if (e.X > W / 2 + 200 && e.X < W / 2 + 230 && e.Y > 22 && e.Y < 50) ValueUp();
