@@ -25,8 +25,7 @@ namespace RegEditNST.Properties
         {
           // The base name is "RegEditOne", not this namespace, so resources must be embedded under
           // that name.
-          ResourceManager resMgr = new ResourceManager("RegEditOne.Properties.Resources", typeof(Resources).Assembly);
-          _resMgr = resMgr;
+          _resMgr = new ResourceManager("RegEditOne.Properties.Resources", typeof(Resources).Assembly);
         }
         return _resMgr;
       }
