@@ -73,7 +73,7 @@ namespace Custom
 			starpoints[6]=new Point(63,35);
 			g.FillPolygon(new SolidBrush(Color.SkyBlue),starpoints);
 			g.DrawPolygon(new Pen(Color.MediumBlue,2),starpoints);
-			//close
+			//go
 			g.FillEllipse(new SolidBrush(SystemColors.Control),new Rectangle(bx+12,8,16,16));
 			g.DrawEllipse(new Pen(Color.Black,3),new Rectangle(bx+10,6,18,18));
 			g.DrawLine(new Pen(Color.LightSteelBlue,4),bx+22,26,bx+30,Oheight-5);
